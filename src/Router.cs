@@ -68,14 +68,12 @@ namespace ASNA.Palooza.Lab2014.JsonLib
     /// </summary>
     protected RouteValueDictionary CreateMethodConstraint(string Method)
     {
-      RouteValueDictionary result;
-      System.Collections.Generic.Dictionary<string, object> temp_1;
+      Dictionary<string, object> constraints;
       HttpMethodConstraint httpMethodConstraint;
       httpMethodConstraint = new HttpMethodConstraint(new String[]{Method});
-      temp_1 = new Dictionary<string, object>();
-      temp_1.Add("httpMethod", httpMethodConstraint);
-      result = new RouteValueDictionary(temp_1);
-      return result;
+      constraints = new Dictionary<string, object>();
+      constraints.Add("httpMethod", httpMethodConstraint);
+      return new RouteValueDictionary(constraints);
     }
   }
 }
