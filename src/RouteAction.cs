@@ -34,20 +34,17 @@ namespace ASNA.Palooza.Lab2014.JsonLib
     
     public virtual IHttpHandler GetHttpHandler(RequestContext RequestContext)
     {
-      IHttpHandler result, temp1;
       // The controller type needs a public parameterless constructor. A type that is not an
       // IHttpHandler yields null here.
       IHttpHandler controller = Activator.CreateInstance(_ControllerType) as IHttpHandler;
       
       // Only Controller subclasses receive route data. Other IHttpHandler types are returned
       // without it.
-      if ((controller as Controller != null) == true)
+      if (controller is Controller)
       {
         (controller as Controller).RouteData = RequestContext.RouteData;
       }
-      temp1 = controller;
-      result = temp1;
-      return result;
+      return controller;
     }
     
   }
