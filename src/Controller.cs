@@ -78,11 +78,9 @@ namespace ASNA.Palooza.Lab2014.JsonLib
       string json = serializer.Serialize(serviceResult);
       if( serviceResult == null)
       {
-        Int32 temp_2 =  404;
-        Http.Response.StatusCode = (int) temp_2;
+        Http.Response.StatusCode = 404;
       }
-      String temp_3 =  "application/json";
-      Http.Response.ContentType = temp_3;
+      Http.Response.ContentType = "application/json";
       Http.Response.Write(json);
     }
     
