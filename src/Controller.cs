@@ -91,14 +91,11 @@ namespace ASNA.Palooza.Lab2014.JsonLib
     /// </summary>
     protected String GetRequestContent()
     {
-      String result;
-      StreamReader steamReader;
+      StreamReader streamReader;
       Stream stream = Http.Request.InputStream;
       Encoding encoding = Http.Request.ContentEncoding;
-      steamReader = new StreamReader(stream, encoding);
-      String content = steamReader.ReadToEnd();
-      result = content;
-      return result;
+      streamReader = new StreamReader(stream, encoding);
+      return streamReader.ReadToEnd();
     }
     
     /// <summary>
