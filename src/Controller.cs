@@ -105,7 +105,6 @@ namespace ASNA.Palooza.Lab2014.JsonLib
     /// </summary>
     protected object ExecuteMethod(string Method, object Controller)
     {
-      object result, temp1;
       Type controllerType;
       MethodInfo methodInfo;
       int argumentCounter = 0;
@@ -120,32 +119,25 @@ namespace ASNA.Palooza.Lab2014.JsonLib
       {
         throw new System.InvalidOperationException("Invalid controller method");
       }
-      ParameterInfo queryParameter;
       ParameterInfo[] parameters = methodInfo.GetParameters();
       Object[] arguments = null;
       foreach (var parameter in parameters)
       {
-        if ((queryParameter = parameter as ParameterInfo)!=null)
-        {
-          ParameterInfo originalQueryParameter = queryParameter;
-          string argumentAsString;
-          argumentAsString = _RouteData.Values[originalQueryParameter.Name] as string;
-          
-          // For a parameterless method, arguments stays null, which Invoke accepts for methods
-          // with no parameters.
-          if (arguments == null)
-          arguments = new object[parameters.Length];
-          
-          arguments[argumentCounter] = StringToTypedValue(argumentAsString, queryParameter.ParameterType);
-          argumentCounter++;
-          
-        }
+        string argumentAsString;
+        argumentAsString = _RouteData.Values[parameter.Name] as string;
+        
+        // For a parameterless method, arguments stays null, which Invoke accepts for methods
+        // with no parameters.
+        if (arguments == null)
+        arguments = new object[parameters.Length];
+        
+        arguments[argumentCounter] = StringToTypedValue(argumentAsString, parameter.ParameterType);
+        argumentCounter++;
+        
       }
       
       // Exceptions thrown inside the action surface wrapped in TargetInvocationException.
-      temp1 = methodInfo.Invoke(Controller,arguments);
-      result = temp1;
-      return result;
+      return methodInfo.Invoke(Controller,arguments);
     }
     
     /// <summary>
