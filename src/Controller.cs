@@ -148,7 +148,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
     /// </summary>
     private Object StringToTypedValue(string SourceString, System.Type TargetType)
     {
-      object result, temp_4, temp1;
+      object result, temp1;
       bool isEmpty = string.IsNullOrEmpty(SourceString);
       CultureInfo cultureInfo = CultureInfo.CurrentCulture;
       if (TargetType == typeof(string))
@@ -271,13 +271,12 @@ namespace ASNA.Palooza.Lab2014.JsonLib
                           // including empty, gives false without an error.
                           if (!isEmpty && (HelperFunctions.CompareStrings(SourceString.ToLower(), "true") == 0 || HelperFunctions.CompareStrings(SourceString.ToLower(), "on") == 0 || HelperFunctions.CompareStrings(SourceString, "1") == 0))
                           {
-                            temp_4 = true;
+                            temp1 = true;
                           }
                           else
                           {
-                            temp_4 = false;
+                            temp1 = false;
                           }
-                          temp1 = temp_4;
                         }
                         else
                         {
