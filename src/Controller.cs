@@ -161,7 +161,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
         {
           if (isEmpty)
           {
-            temp1 = Convert.ToInt32((decimal)(0));
+            temp1 = 0;
           }
           else
           {
@@ -176,7 +176,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
           {
             if (isEmpty)
             {
-              temp1 = Convert.ToInt64((decimal)(0));
+              temp1 = 0L;
             }
             else
             {
@@ -189,7 +189,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
             {
               if (isEmpty)
               {
-                temp1 = Convert.ToInt16((decimal)(0));
+                temp1 = (short)0;
               }
               else
               {
@@ -202,7 +202,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
               {
                 if (isEmpty)
                 {
-                  temp1 = Convert.ToDecimal((decimal)(0));
+                  temp1 = 0m;
                 }
                 else
                 {
@@ -228,7 +228,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
                   {
                     if (isEmpty)
                     {
-                      temp1 = Convert.ToByte((decimal)(0));
+                      temp1 = (byte)0;
                     }
                     else
                     {
@@ -243,7 +243,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
                     {
                       if (isEmpty)
                       {
-                        temp1 = Convert.ToDouble((decimal)(0));
+                        temp1 = 0d;
                       }
                       else
                       {
@@ -256,7 +256,7 @@ namespace ASNA.Palooza.Lab2014.JsonLib
                       {
                         if (isEmpty)
                         {
-                          temp1 = Convert.ToSingle((decimal)(0));
+                          temp1 = 0f;
                         }
                         else
                         {
